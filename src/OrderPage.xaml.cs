@@ -89,10 +89,7 @@ namespace WelmeRia.Views
                 foreach (ProductCart p in _reviewProducts)
                 {
                     int qty = p.CartQty;
-                    // The discounted rate is written back into CaseRate, so the line list shows
-                    // it, and each later call discounts the already discounted rate again.
                     decimal price = p.CaseRate - p.CaseRate * dealerdisc * 0.01m;
-                    p.CaseRate = price;
                     // The line total is the quantity times the per-case rate after discount.
                     ordertotal += qty * price;
                 }

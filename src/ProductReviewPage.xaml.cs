@@ -120,7 +120,7 @@ namespace WelmeRia.Views
             HttpClient client = new HttpClient();
             // The call blocks on .Result on the UI thread, and any non-numeric reply makes
             // Convert.ToInt32 throw.
-            string returncode = client.PostAsync("https://shop.example/ClientApi/api/Product/PostCartdata", cont).Result.Content.ReadAsStringAsync().Result;
+            string returncode = client.PostAsync(ClientApi.Url + "api/Product/PostCartdata", cont).Result.Content.ReadAsStringAsync().Result;
             return Convert.ToInt32(returncode);
 
         }
