@@ -58,20 +58,18 @@ namespace WelmeRia.Tests
         static IEnumerable<Button> Buttons(Element element) =>
             element is Button button ? new[] { button } : element.LogicalChildren.SelectMany(Buttons);
 
-        protected LoginPage LogIn(string warehouse = "TamilNadu")
+        protected void LogIn()
         {
             var login = (LoginPage)Shown();
             Find<Entry>(login, "userentry").Text = "ravi";
             Find<Entry>(login, "pwdentry").Text = "secret";
             Tap(LoginButton(login));
             Find<ListView>(login, "listview").SelectedItem =
-                Find<ListView>(login, "listview").ItemsSource.Cast<Models.WarehouseView>().Single(w => w.Warehousename == warehouse);
+                Find<ListView>(login, "listview").ItemsSource.Cast<Models.WarehouseView>().Single(w => w.Warehousename == "TamilNadu");
             Tap(Find<Button>(login, "btnWh"));
-            return login;
         }
 
-        protected static Button LoginButton(LoginPage login) =>
-            login.LogicalChildren.OfType<StackLayout>().Single().Children.OfType<StackLayout>().ElementAt(1)
-                .Children.OfType<StackLayout>().Last().Children.OfType<Button>().First();
+        // The page's first button.
+        protected static Button LoginButton(LoginPage login) => Buttons(login).First();
     }
 }
