@@ -14,7 +14,7 @@ namespace WelmeRia
             Items.Add(new MenuItem
             {
                 Text = "Products",
-                Command = new Command(async () => await GoToAsync($"//{nameof(ProductItemPage)}?warehouse={(Application.Current as App).Warehouse}"))
+                Command = new Command(async () => await GoToAsync($"//{nameof(ProductItemPage)}?warehouse={System.Uri.EscapeDataString((Application.Current as App).Warehouse ?? "")}"))
             });
             Items.Add(Content<OrderPage>("Order"));
         }

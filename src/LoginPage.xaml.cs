@@ -65,7 +65,7 @@ namespace WelmeRia.Views
         async void btnWh_Clicked(object sender, EventArgs e)
         {
             (Application.Current as App).Warehouse = wsearch.Text;
-            await Shell.Current.GoToAsync($"//HomePage?warehouse={wsearch.Text}");
+            await Shell.Current.GoToAsync($"//HomePage?warehouse={Uri.EscapeDataString(wsearch.Text)}");
         }
     }
 }

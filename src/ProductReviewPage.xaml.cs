@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -111,16 +112,17 @@ namespace WelmeRia.Views
             }
             return cartproducts.Count;
         }
-        int SaveCart(List<CartProduct> cartproducts)
+        async Task<int> SaveCart(List<CartProduct> cartproducts)
         {
             
-            HttpContent cont = new StringContent(JsonConvert.SerializeObject(cartproducts),
+            using HttpContent cont = new StringContent(JsonConvert.SerializeObject(cartproducts),
                         Encoding.UTF8, "application/json");
             
-            HttpClient client = new HttpClient();
-            // The call blocks on .Result on the UI thread, and any non-numeric reply makes
-            // Convert.ToInt32 throw.
-            string returncode = client.PostAsync(ClientApi.Url + "api/Product/PostCartdata", cont).Result.Content.ReadAsStringAsync().Result;
+            using HttpClient client = new HttpClient();
+            // The post is awaited, so the UI thread stays free. An error status throws, and so
+            // does a reply that isn't a number.
+            HttpResponseMessage response = await client.PostAsync(ClientApi.Url + "api/Product/PostCartdata", cont);
+            string returncode = await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
             return Convert.ToInt32(returncode);
 
         }
@@ -133,8 +135,8 @@ namespace WelmeRia.Views
                 return;
             }
             Page pagetonavigate = null;
-            // An OrderPage already on the stack is reused, so it keeps the items it was built
-            // with.
+            // An OrderPage already on the stack has a parent and the items it was built with, so
+            // it is taken off and a new one shows the cart as it is now.
             foreach (Page page in Navigation.NavigationStack.AsEnumerable())
             {
                 if(page is OrderPage)
@@ -146,7 +148,8 @@ namespace WelmeRia.Views
             }
             if (pagetonavigate != null)
             {
-                await Navigation.PushModalAsync(new NavigationPage(pagetonavigate));
+                Navigation.RemovePage(pagetonavigate);
+                await Navigation.PushModalAsync(new NavigationPage(new OrderPage(_viewModel.reviewProducts)));
             }
             else
             {
@@ -183,14 +186,22 @@ namespace WelmeRia.Views
             }
         }
 
-        private void saveCart_Clicked(object sender, EventArgs e)
+        private async void saveCart_Clicked(object sender, EventArgs e)
         {
             List<CartProduct> cartproducts = new List<CartProduct>();
             if (GetCartProducts(cartproducts) == 0)
             {
                 return;
             }
-            SaveCart(cartproducts);
+            try
+            {
+                await SaveCart(cartproducts);
+            }
+            catch (Exception ex)
+            {
+                // A failed save is told to the user rather than thrown out of the handler.
+                await DisplayAlert("Save Cart", "The cart was not saved: " + ex.Message, "OK");
+            }
         }
 
     }

@@ -1,9 +1,12 @@
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
+using WelmeRia.Services;
 using WelmeRia.Models;
 using WelmeRia.ViewModels;
 using WelmeRia.Views;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace WelmeRia.Tests
@@ -101,8 +104,27 @@ namespace WelmeRia.Tests
 
             int saved = ClientApiServer.SavedRows.Count;
             Tap(Find<Button>(review, "saveCart"));
+            Assert.True(SpinWait.SpinUntil(() => ClientApiServer.SavedRows.Count > saved, 10000));
             var row = Assert.Single(ClientApiServer.SavedRows.Skip(saved));
             Assert.Equal("{\"CartId\":0,\"ProductId\":1,\"Quantity\":3,\"Rate\":120.50,\"UserId\":1}", row.ToString());
+
+            // An error page from the server is told to the user, as a platform shows alerts.
+            string alert = null;
+            review.IsPlatformEnabled = true;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => { alert = args.Message; args.SetResult(true); });
+            string url = ClientApi.Url;
+            try
+            {
+                ClientApi.Url += "missing/";
+                Tap(Find<Button>(review, "saveCart"));
+            }
+            finally
+            {
+                ClientApi.Url = url;
+            }
+            Assert.True(SpinWait.SpinUntil(() => alert != null, 10000));
+            Assert.Contains("404", alert);
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
 
             Tap(Find<Button>(review, "submitbutton"));
             var order = Modal<OrderPage>(review);

@@ -12,7 +12,7 @@ namespace WelmeRia.Services
 
         static readonly HttpClient client = new HttpClient();
 
-        // Like SaveCart, these block until the server answers.
+        // These block until the server answers, as the pages read the items when OnAppearing returns.
         public static List<ProductCart> GetProducts() => Get<List<ProductCart>>("api/Product/GetProducts");
 
         public static List<DealerView> GetDealers() => Get<List<DealerView>>("api/Dealer/GetDealers");
