@@ -14,7 +14,6 @@ namespace WelmeRia.Views
     public partial class ProductItemPage : ContentPage
     {
         private ProductsItemViewModel _viewModel;
-        List<ProductCart> productviews;
         public string Warehouse
         {
             set
@@ -65,7 +64,7 @@ namespace WelmeRia.Views
             // Walks up from the tapped button to the item template's outer StackLayout; the cast
             // chain depends on the exact nesting in the DataTemplate, so reordering or wrapping
             // elements there breaks it.
-            StackLayout parent = ((sender as Xamarin.Forms.Button).Parent as StackLayout).Parent as StackLayout;
+            StackLayout parent = (sender as Button).Parent.Parent as StackLayout;
             // The hidden ProductId label must stay the first child of the inner vertical
             // StackLayout, or the wrong text is parsed.
             Label lblProdId = ((parent.Children[0] as StackLayout).Children[1] as StackLayout).Children[0] as Label;
@@ -76,7 +75,6 @@ namespace WelmeRia.Views
                 ProductCart productdetails = _viewModel.Products.SingleOrDefault(pv => pv.ProductId == productid);
                 if (productdetails != null)
                 {
-                    int i = _viewModel.Products.IndexOf(productdetails);
                     // Quantity never drops below zero; pressing minus at zero leaves it unchanged.
                     productdetails.CartQty = productdetails.CartQty>0? productdetails.CartQty - 1:productdetails.CartQty;
                     // The middle button of the button row shows the quantity; its text is set here
@@ -96,7 +94,7 @@ namespace WelmeRia.Views
 
         private void Button_Clicked_1(object sender, EventArgs e)
         {
-            StackLayout parent = ((sender as Xamarin.Forms.Button).Parent as StackLayout).Parent as StackLayout;
+            StackLayout parent = (sender as Button).Parent.Parent as StackLayout;
             Label lblProdId = ((parent.Children[0] as StackLayout).Children[1] as StackLayout).Children[0] as Label;
             int productid = 0;
             if (lblProdId != null)
@@ -105,7 +103,6 @@ namespace WelmeRia.Views
                 ProductCart productdetails = _viewModel.Products.SingleOrDefault(pv => pv.ProductId == productid);
                 if (productdetails != null)
                 {
-                    int i = _viewModel.Products.IndexOf(productdetails);
                     productdetails.CartQty = productdetails.CartQty + 1;
                     Button cartitembtn = (parent.Children[1] as StackLayout).Children[1] as Button;
                     cartitembtn.Text = productdetails.CartQty.ToString();
@@ -136,9 +133,7 @@ namespace WelmeRia.Views
             if (productscart.Count > 0)
             {
                 _viewModel.reviewProducts = productscart;
-                Page page = null;
-                page = new ProductReviewPage(_viewModel);
-                await Navigation.PushModalAsync(new NavigationPage(page));
+                await Navigation.PushModalAsync(new NavigationPage(new ProductReviewPage(_viewModel)));
             }
         }
     }

@@ -48,7 +48,7 @@ namespace WelmeRia.Views
                 // Rows with zero or negative quantity add nothing to the total.
                 if (_viewModel.reviewProducts[i].CartQty > 0)
                 {
-                    total += (Decimal)_viewModel.reviewProducts[i].CartQty * _viewModel.reviewProducts[i].CaseRate;
+                    total += _viewModel.reviewProducts[i].CartQty * _viewModel.reviewProducts[i].CaseRate;
                 }
             }
             return total;
@@ -58,7 +58,7 @@ namespace WelmeRia.Views
             // The visual tree is walked by position: the button's parent is the quantity row and
             // its parent is the item root. Reordering the DataTemplate in ProductReviewPage.xaml
             // breaks these casts.
-            StackLayout ProductReviewItem =(StackLayout)(((StackLayout)((sender as Button).Parent)).Parent);
+            StackLayout ProductReviewItem =(StackLayout)(sender as Button).Parent.Parent;
             
             // This is the hidden ProductId label, the first child of the inner details stack. Its
             // text is parsed back to an int to find the cart row.
@@ -74,7 +74,6 @@ namespace WelmeRia.Views
                 
                 if (product != null)
                 {
-                    var productlistindex = _viewModel.reviewProducts.IndexOf(product);
                     // The quantity is floored at zero, so pressing minus on an empty row changes
                     // nothing.
                     product.CartQty = product.CartQty > 0 ? product.CartQty - 1 : product.CartQty;
@@ -160,7 +159,7 @@ namespace WelmeRia.Views
         }
         private void Button_Clicked_1(object sender, EventArgs e)
         {
-            StackLayout ProductReviewItem = (StackLayout)(((StackLayout)((sender as Button).Parent)).Parent);
+            StackLayout ProductReviewItem = (StackLayout)(sender as Button).Parent.Parent;
 
             Label productident = (Label)((StackLayout)(((StackLayout)(ProductReviewItem.Children[0])).Children[1])).Children[0];
 
@@ -174,7 +173,6 @@ namespace WelmeRia.Views
 
                 if (product != null)
                 {
-                    var productlistindex = _viewModel.reviewProducts.IndexOf(product);
                     product.CartQty += 1;
                     
                     Button qtybutton = (Button)(((StackLayout)(ProductReviewItem.Children[1])).Children[1]);
