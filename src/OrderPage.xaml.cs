@@ -59,15 +59,15 @@ namespace WelmeRia.Views
                     decimal specialdiscper = Convert.ToDecimal(dealer.SpecialDiscountper);
                     // A negative or zero base discount counts as no discount. The special discount
                     // only applies on top of a positive base.
-                    decimal discountper2 = (discper > 0) ? discper : 0;
-                    if (discountper2 > 0)
+                    decimal dealerdisc = (discper > 0) ? discper : 0;
+                    if (dealerdisc > 0)
                     {
                         // The special discount is a percentage of the base discount, not of the
                         // price. For example, base 10 with special 5 gives 10 + 10 * 5 * 0.01 =
                         // 10.5.
-                        discountper2 = discountper2 + ((specialdiscper > 0) ? (discper * specialdiscper * 0.01m) : 0);
+                        dealerdisc = dealerdisc + ((specialdiscper > 0) ? (discper * specialdiscper * 0.01m) : 0);
                     }
-                    decimal ordertotal = GetOrderTotal(discountper2);
+                    decimal ordertotal = GetOrderTotal(dealerdisc);
                     lblDealer.Text = dealer.Dealername;
                     lblOrderTotal.Text = ordertotal.ToString();
                     OrderItemsListView.ItemsSource = _reviewProducts;
@@ -125,14 +125,14 @@ namespace WelmeRia.Views
                 int dealerid = Convert.ToInt32(dealer.DealerId);
                 decimal discper = Convert.ToDecimal(dealer.Discountper);
                 decimal specialdiscper = Convert.ToDecimal(dealer.SpecialDiscountper);
-                decimal discountper2 = (discper > 0) ? discper : 0;
-                if (discountper2 > 0)
+                decimal dealerdisc = (discper > 0) ? discper : 0;
+                if (dealerdisc > 0)
                 {
                     // This repeats the combined-discount rule from Button_Clicked, so keep both in
                     // step.
-                    discountper2 = discountper2 + ((specialdiscper > 0) ? (discper * specialdiscper * 0.01m) : 0);
+                    dealerdisc = dealerdisc + ((specialdiscper > 0) ? (discper * specialdiscper * 0.01m) : 0);
                 }
-                decimal ordertotal = GetOrderTotal(discountper2);
+                decimal ordertotal = GetOrderTotal(dealerdisc);
                 lblDealer.Text = dealer.Dealername;
                 lblOrderTotal.Text = ordertotal.ToString();
                 OrderItemsListView.ItemsSource = _reviewProducts;

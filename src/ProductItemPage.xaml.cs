@@ -59,7 +59,7 @@ namespace WelmeRia.Views
             } 
         }
 
-        private void Button_Clicked(object sender, EventArgs e)
+        private void minusButton_Clicked(object sender, EventArgs e)
         {
             // Walks up from the tapped button to the item template's outer StackLayout; the cast
             // chain depends on the exact nesting in the DataTemplate, so reordering or wrapping
@@ -92,7 +92,7 @@ namespace WelmeRia.Views
             }
         }
 
-        private void Button_Clicked_1(object sender, EventArgs e)
+        private void plusButton_Clicked(object sender, EventArgs e)
         {
             StackLayout parent = (sender as Button).Parent.Parent as StackLayout;
             Label lblProdId = ((parent.Children[0] as StackLayout).Children[1] as StackLayout).Children[0] as Label;

@@ -53,7 +53,7 @@ namespace WelmeRia.Views
             }
             return total;
         }
-        private void Button_Clicked(object sender, EventArgs e)
+        private void minusButton_Clicked(object sender, EventArgs e)
         {
             // The visual tree is walked by position: the button's parent is the quantity row and
             // its parent is the item root. Reordering the DataTemplate in ProductReviewPage.xaml
@@ -157,7 +157,7 @@ namespace WelmeRia.Views
             }
             
         }
-        private void Button_Clicked_1(object sender, EventArgs e)
+        private void plusButton_Clicked(object sender, EventArgs e)
         {
             StackLayout ProductReviewItem = (StackLayout)(sender as Button).Parent.Parent;
 
