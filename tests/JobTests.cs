@@ -11,7 +11,7 @@ using Xunit;
 
 namespace WelmeRia.Tests
 {
-    // One test a job of shared/PLAN.md, in its order.
+    // One test a job, in the order a user meets them.
     public class JobTests : AppDriver
     {
         [Fact]
